@@ -1,6 +1,7 @@
 /*
- * An iteration starter that tries to resolve every registered service type except open generic
- * definitions. It returns the types whose resolution raised UnresolvedTypeException.
+ * An iteration starter that tries to resolve every registered service type that passes its filter
+ * (a null filter keeps them all), except open generic definitions. It returns the types whose
+ * resolution raised UnresolvedTypeException.
  */
 using Lantenix.Common.ExtensionMethods;
 using Lantenix.Common.Logging;
@@ -17,8 +18,11 @@ public class UnresolvableTypes(Func<Type, bool>? predicate) : IIterationStarter
     public IReadOnlyCollection<Type> GetIteration(IServiceCollection serviceCollection, State state)
     {
         // Open generic definitions are skipped because they can't be resolved without type
-        // arguments. A service type registered twice is checked twice.
-        var types = serviceCollection.Select(descriptor => descriptor.ServiceType).Where(type => !type.IsGenericTypeDefinition).ToList();
+        // arguments, and so are types the filter keeps out, which no round would register. A
+        // service type registered twice is checked twice.
+        var types = serviceCollection.Select(descriptor => descriptor.ServiceType).Where(type => !type.IsGenericTypeDefinition && (_predicate?.Invoke(type) ?? true)).ToList();
+
+        Diagnostics.Target = ServiceProviderAdapter.Create(serviceCollection.BuildServiceProvider());
 
         Console.WriteLine($"{Diagnostics.Target} {types.Count}");
 

@@ -1,0 +1,8 @@
+/*
+ * Test sample: the subclass of Shape.
+ */
+namespace Lantenix.Common.Ioc.Tests.Samples;
+
+public class Circle : Shape
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * Test sample: the implementation of IRepo<T>.
+ */
+namespace Lantenix.Common.Ioc.Tests.Samples;
+
+public class Repo<T> : IRepo<T>
+{
+}
