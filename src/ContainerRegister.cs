@@ -103,8 +103,8 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
     /// The first pass works on the starter's own types. Each later pass works on the
     /// still-unregistered constructor parameter types of the previous pass. For example, if the
     /// starter returns [A] and A takes IB, pass one registers A's resolved implementation and sets
-    /// types to [IB], and pass two registers IB and moves on to IB's constructor parameters. The
-    /// loop ends when a pass finds nothing left to resolve.
+    /// types to [IB], and pass two registers IB and moves on to the constructor parameters of IB's
+    /// registered implementation. The loop ends when a pass finds nothing left to resolve.
     /// </summary>
     private static State ExecuteIteration((IServiceCollection serviceCollection,
         IReadOnlyCollection<IUnregisteredTypeResolver> unregisteredTypeResolver,
@@ -132,8 +132,11 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
                 .EndPipe(RegisterTypesAsTransient);
 
             // Item1 is the unregistered parameter type, not its implementation, so the next pass
-            // resolves and registers these types themselves.
+            // resolves and registers these types themselves. Constructors are read from each type's
+            // last registered implementation, as an interface has none.
             types = types
+                .Select(type => args.serviceCollection.LastOrDefault(descriptor => descriptor.ServiceType == type)?.ImplementationType ?? type)
+                .ToArray()
                 .Pipe(GetConstructorParameterTypes)
                 .Combine(args.serviceCollection)
                 .Combine(args.unregisteredTypeResolver)

@@ -1,7 +1,8 @@
 /*
  * An iteration starter that tries to resolve every registered service type that passes its filter
  * (a null filter keeps them all), except open generic definitions. It returns the types whose
- * resolution raised UnresolvedTypeException.
+ * resolution raised UnresolvedTypeException and that no earlier pass checked, as checking them again
+ * would change nothing and keep Verify going.
  */
 using Lantenix.Common.ExtensionMethods;
 using Lantenix.Common.Logging;
@@ -31,7 +32,7 @@ public class UnresolvableTypes(Func<Type, bool>? predicate) : IIterationStarter
                 .SelectMany(type => (type, container).Pipe(GetUnresolvedType))
                 .ToArray();
 
-        return Diagnostics.ShortContainer.Invoke().ToArray();
+        return Diagnostics.ShortContainer.Invoke().Except(state.CheckedTypes).ToArray();
     }
 
 

@@ -27,10 +27,14 @@ public class VerifyTests
             .WithAutomaticRegistrationOfConcreteClass()
             .CreateScoped("verify");
         register.Register<Drawing>().AsRoot();
+        register.Register<Reception>().AsRoot();
 
-        var drawing = register.Verify().Get<Drawing>();
+        var container = register.Verify();
+        var drawing = container.Get<Drawing>();
 
         Assert.IsType<Clock>(drawing.Widget.Clock);
+        // Greeter's own IFormatter is found through IGreeter, though the filter keeps Greeter out.
+        Assert.IsType<MyApp.Formatter>(Assert.IsType<MyApp.Greeter>(container.Get<Reception>().Greeter).Formatter);
         Assert.True(HasTransient(typeof(IClock), typeof(Clock)));
         Assert.True(HasTransient(typeof(Shape), typeof(Shape)));
         Assert.Contains("Information Missing dependency to IClock detected, automatically registring Clock", _log.Lines);
@@ -38,12 +42,17 @@ public class VerifyTests
     }
 
     [Fact]
-    public void FindsADependencyThatOnlyAStrategyAsksFor()
+    public async Task FindsADependencyThatOnlyAStrategyAsksFor()
     {
         var register = CreateFactory().WithAutomaticRegistrationIfOneImplementationForInterface().CreateScoped("strategy");
         register.Register<Widget>().WithStrategy(container => new Widget(container.Get<IClock>()));
+        register.Register<Order>().WithStrategy(_ => null!);
 
-        Assert.IsType<Clock>(register.Verify().Get<Widget>().Clock);
+        // Before a type already checked was left out, a strategy returning null kept Verify going.
+        var container = await Task.Run(register.Verify).WaitAsync(TimeSpan.FromSeconds(30));
+
+        Assert.IsType<Clock>(container.Get<Widget>().Clock);
+        Assert.Equal(typeof(Order), Assert.Throws<UnresolvedTypeException>(() => container.Get<Order>()).UnresolvedType);
     }
 
     [Fact]
