@@ -107,7 +107,7 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
     /// registered implementation. The loop ends when a pass finds nothing left to resolve.
     /// </summary>
     private static State ExecuteIteration((IServiceCollection serviceCollection,
-        IReadOnlyCollection<IUnregisteredTypeResolver> unregisteredTypeResolver,
+        IReadOnlyCollection<IUnregisteredTypeResolver> unregisteredTypeResolvers,
         ILog log, IIterationStarter iterationStarter, State state) args)
     {
         var types = args.iterationStarter.GetIteration(
@@ -124,14 +124,14 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
             state = state.WithCheckedTypes(types).WithNextSubIteration();
             types
                 .Combine(args.serviceCollection)
-                .Combine(args.unregisteredTypeResolver)
+                .Combine(args.unregisteredTypeResolvers)
                 .Combine(args.log)
                 .Pipe(ResolveUnregisteredTypes)
                 .Combine(args.serviceCollection)
                 .Combine(args.log)
                 .EndPipe(RegisterTypesAsTransient);
 
-            // Item1 is the unregistered parameter type, not its implementation, so the next pass
+            // UnregisteredType is the parameter type, not its implementation, so the next pass
             // resolves and registers these types themselves. Constructors are read from each type's
             // last registered implementation, as an interface has none.
             types = types
@@ -139,10 +139,10 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
                 .ToArray()
                 .Pipe(GetConstructorParameterTypes)
                 .Combine(args.serviceCollection)
-                .Combine(args.unregisteredTypeResolver)
+                .Combine(args.unregisteredTypeResolvers)
                 .Combine(args.log)
                 .Pipe(ResolveUnregisteredTypes)
-                .Select(resolvedType => resolvedType.Item1)
+                .Select(resolvedType => resolvedType.UnregisteredType)
                 .ToArray();
         }
 
@@ -205,16 +205,16 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
     /// and the resolved type as the implementation.
     /// </summary>
     private static void RegisterTypesAsTransient((
-        IReadOnlyCollection<(Type, Type)> resolvedTypes,
+        IReadOnlyCollection<(Type UnregisteredType, Type Resolved)> resolvedTypes,
         IServiceCollection serviceCollection, ILog log) args)
     {
         args.resolvedTypes.ForEach(tuple => args.log.This(() =>
-                $"Missing dependency to {tuple.Item1.GetFriendlyName()} detected, automatically registring {tuple.Item2.GetFriendlyName()}")
+                $"Missing dependency to {tuple.UnregisteredType.GetFriendlyName()} detected, automatically registring {tuple.Resolved.GetFriendlyName()}")
             .Information());
 
         args.resolvedTypes.ForEach(tuple =>
         {
-            args.serviceCollection.AddTransient(tuple.Item1, tuple.Item2);
+            args.serviceCollection.AddTransient(tuple.UnregisteredType, tuple.Resolved);
         });
     }
 
@@ -226,14 +226,14 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
     private static IServiceCollection RegisterUnresolvedTypes(
         (IServiceCollection serviceCollection,
             IReadOnlyCollection<IUnregisteredTypeResolver>
-                unregisteredTypeResolver,
-            IReadOnlyCollection<IIterationStarter> iterationStarters, ILog)
+                unregisteredTypeResolvers,
+            IReadOnlyCollection<IIterationStarter> iterationStarters, ILog log)
             args)
     {
-        if (!args.unregisteredTypeResolver.Any()
+        if (!args.unregisteredTypeResolvers.Any()
             || !args.iterationStarters.Any())
         {
-            args.Item4.This(() =>
+            args.log.This(() =>
                     "No resolvers or no iterationstarters specified, skipped register unresolved types")
                 .Debug();
             return args.serviceCollection;
@@ -249,7 +249,7 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
             previousState = state;
             state = args.iterationStarters.Aggregate(state,
                 (previous, iterationStarter) => ( args.serviceCollection,
-                        args.unregisteredTypeResolver, args.Item4,
+                        args.unregisteredTypeResolvers, args.log,
                         iterationStarter, previous.WithIterationStarter(iterationStarter) )
                     .Pipe(ExecuteIteration))
                 .WithNextIteration();
@@ -264,12 +264,12 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
     /// </summary>
     private static
         IReadOnlyCollection<(Type UnregisteredType, Type Resolved)>
-        ResolveUnregisteredTypes((IReadOnlyCollection<Type>,
+        ResolveUnregisteredTypes((IReadOnlyCollection<Type> types,
             IServiceCollection serviceCollection,
             IReadOnlyCollection<IUnregisteredTypeResolver>
                 unregisteredTypeResolvers, ILog log) args)
     {
-        IEnumerable<Type> undeclaredDependencies = args.Item1
+        IEnumerable<Type> undeclaredDependencies = args.types
             .AsParallel()
             .Where(IsNotACollection)
             .Where(parameterType => IsNotRegistered(parameterType, args.serviceCollection))
@@ -277,11 +277,11 @@ public class ContainerRegister : IRegister, IScopedRegister, IScopeableRegister
                 IsNotRegisteredAsOpenGeneric(parameterType, args.serviceCollection));
 
         args.log.This(() =>
-            $"There were {args.Item1.Count} types to check of which {undeclaredDependencies.Count()} should be resolved").Information();
+            $"There were {args.types.Count} types to check of which {undeclaredDependencies.Count()} should be resolved").Information();
 
         return undeclaredDependencies
             .Select(unregisteredType =>
-                ( UnresolvedType: unregisteredType,
+                ( UnregisteredType: unregisteredType,
                     Resolved: args.unregisteredTypeResolvers
                         .Select(resolver =>
                             resolver.Resolve(unregisteredType))
