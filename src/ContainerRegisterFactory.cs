@@ -15,7 +15,7 @@ public class ContainerRegisterFactory : IRegisterFactory
 {
     private readonly IServiceCollection _serviceCollection;
     private readonly ILog _log;
-    private readonly Builder<ContainerRegisterFactory> _;
+    private readonly Builder<ContainerRegisterFactory> _builder;
 
     /// <summary>
     /// This list instance is passed to every register created, so a resolver added later is still
@@ -33,7 +33,7 @@ public class ContainerRegisterFactory : IRegisterFactory
     {
         _serviceCollection = serviceCollection;
         _log = log.For(this);
-        _ = Builder.Create(this);
+        _builder = Builder.Create(this);
     }
 
     public static ContainerRegisterFactory Create(IServiceCollection serviceCollection, ILog log)
@@ -78,7 +78,7 @@ public class ContainerRegisterFactory : IRegisterFactory
     public ContainerRegisterFactory
         WithAutomaticRegistrationIfOneImplementationForInterface()
     {
-        return _.With(() =>
+        return _builder.With(() =>
             _unregisteredTypeResolvers.Add(
                 new UnregisteredTypeResolverAbstractieWithSingleImplementation(
                     new GetImplementationsInLoadedTypes())));
@@ -87,14 +87,14 @@ public class ContainerRegisterFactory : IRegisterFactory
     public ContainerRegisterFactory
         WithAutomaticRegistrationOfConcreteClass()
     {
-        return _.With(() =>
+        return _builder.With(() =>
             _unregisteredTypeResolvers.Add(
                 new UnregisteredTypeResolverAllImplementations()));
     }
 
     public ContainerRegisterFactory ForTheseTypes(Func<Type, bool> predicate)
     {
-        return _.With(() =>
+        return _builder.With(() =>
                 _typesToIncludePredicate = predicate);
     }
 

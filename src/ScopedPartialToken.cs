@@ -2,8 +2,8 @@
  * Turns a pending registration of one service type into Microsoft DI registrations according to an
  * IScope. SingletonScope and TransientScope map directly to AddSingleton and AddTransient.
  * ObjectScope, or any other scope, registers a transient factory whose object comes from the
- * scope's GetOrAdd. Each public registration method passes its work as a lambda to __.With and
- * returns that call's result. Strategies receive an IIocContainer that _containerFactory builds
+ * scope's GetOrAdd. Each public registration method passes its work as a lambda to _builder.With
+ * and returns that call's result. Strategies receive an IIocContainer that _containerFactory builds
  * from whichever provider is resolving the service.
  */
 using Lantenix.Common.Utilities;
@@ -33,13 +33,13 @@ public class ScopedPartialToken : IPartialToken
         _containerFactory = containerFactory;
         _scope = scope;
         _type = type;
-        __ = Builder.Create<IScopedRegister>(containerRegister);
+        _builder = Builder.Create<IScopedRegister>(containerRegister);
     }
 
-    private readonly Builder<IScopedRegister> __;
+    private readonly Builder<IScopedRegister> _builder;
     
     public IScopedRegister AsRoot() =>
-        __.With(() =>
+        _builder.With(() =>
         {
             // The cases are type patterns, so subclasses of SingletonScope or TransientScope match
             // too. _type is registered as its own implementation, so it must be constructible. Any
@@ -58,7 +58,7 @@ public class ScopedPartialToken : IPartialToken
             }
         });
 
-    public IScopedRegister To(Type type) => __.With(() =>
+    public IScopedRegister To(Type type) => _builder.With(() =>
     {
         switch (_scope)
         {
@@ -90,7 +90,7 @@ public class ScopedPartialToken : IPartialToken
     /// order.
     /// </summary>
     public IScopedRegister ToACollection(params Func<IIocContainer, object>[] strategies) =>
-        __.With(() => strategies.ForEach(strategy => WithStrategy(strategy)));
+        _builder.With(() => strategies.ForEach(strategy => WithStrategy(strategy)));
 
     /// <summary>
     /// Binds the target type into the strategy so that this overload follows the same scope switch
@@ -100,7 +100,7 @@ public class ScopedPartialToken : IPartialToken
         WithStrategy(container => strategy(container, to));
 
     public IScopedRegister WithStrategy(Func<IIocContainer, object> strategy) =>
-    __.With(() =>
+    _builder.With(() =>
     {
         switch (_scope)
         {
@@ -156,13 +156,13 @@ public class ScopedPartialTokenV1 : IPartialToken
             _containerFactory = containerFactory;
             _scope = scope;
             _type = type;
-            __ = Builder.Create<IScopedRegister>(containerRegister);
+            _builder = Builder.Create<IScopedRegister>(containerRegister);
         }
 
-        private readonly Builder<IScopedRegister> __;
+        private readonly Builder<IScopedRegister> _builder;
         
         public IScopedRegister AsRoot() =>
-            __.With(() =>
+            _builder.With(() =>
             {
                 // Only TransientScope passes here, so a SingletonScope throws as well.
                 if (_scope is not TransientScope)
@@ -173,7 +173,7 @@ public class ScopedPartialTokenV1 : IPartialToken
             );
         
 
-        public IScopedRegister To(Type type) => __.With(() =>
+        public IScopedRegister To(Type type) => _builder.With(() =>
         {
             AddViaScope(provider => () => provider.GetService(type));
 
@@ -184,7 +184,7 @@ public class ScopedPartialTokenV1 : IPartialToken
         });
         
         public IScopedRegister ToACollection(params Func<IIocContainer, object>[] strategies) =>
-            __.With(() =>
+            _builder.With(() =>
             {
                 strategies.ForEach(func =>
                 {
@@ -192,7 +192,7 @@ public class ScopedPartialTokenV1 : IPartialToken
                 });
             });
 
-        public IScopedRegister WithStrategy(Type to, Func<IIocContainer, Type, object> strategy) => __.With(() =>
+        public IScopedRegister WithStrategy(Type to, Func<IIocContainer, Type, object> strategy) => _builder.With(() =>
         {
             AddViaScope(provider => () => strategy(_containerFactory(provider), to));
         });
