@@ -9,7 +9,7 @@ namespace Lantenix.Common.Ioc.CoreServices;
 
 public class State
 {
-    public State(IReadOnlyCollection<(int iteration, IIterationStarter iterationStarter, int subiterationStarter,
+    public State(IReadOnlyCollection<(int iteration, IIterationStarter iterationStarter, int subIteration,
         Type type)> checkedTypesPerIteration, int iteration, IIterationStarter iterationStarter, int subIteration)
     {
         // Derived from the tuples, so a type checked in several rounds appears here several times.
