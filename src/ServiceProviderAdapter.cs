@@ -20,7 +20,7 @@ public class ServiceProviderAdapter(IServiceProvider serviceProvider) : IIocCont
         {
             result = serviceProvider.GetService(type);
         }
-        catch (InvalidOperationException e)
+        catch (InvalidOperationException)
         {
         }
 
